@@ -1,0 +1,12 @@
+using System;
+
+namespace PortKnocking
+{
+    public class PortKnockingException : Exception
+    {
+        public PortKnockingException(string message)
+            : base(message)
+        {
+        }
+    }
+}

@@ -1,0 +1,33 @@
+using System.IO;
+using System.Reflection;
+using PortKnocking;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace PortKnocking.Tests
+{
+    /// <summary>
+    /// Settings is one instance a process; each test starts it anew with its own settings file.
+    /// </summary>
+    static class TestHelper
+    {
+        public static string NewDir()
+        {
+            string dir = Path.Combine(Path.GetTempPath(), "pkt-" + Path.GetRandomFileName());
+            Directory.CreateDirectory(dir);
+            return dir;
+        }
+
+        public static void ResetSettings()
+        {
+            typeof(Settings).GetField("instance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
+        }
+
+        public static void StartSettings(params string[] args)
+        {
+            ResetSettings();
+            Settings.SetCmdLineArgs(null, args);
+        }
+    }
+}
