@@ -70,7 +70,7 @@ namespace PortKnocking.Tests
                 Run("127.0.0.1", bad, "", 0, false);
                 Assert.Equal("Canceled due to bad sequence", messages[1]);
             }
-            Assert.Equal(0, udp.Available);
+            Assert.Equal(0, TestHelper.Received(udp));
 
             messages.Clear();
             Run("no-such-host.invalid", "7000", "", 0, false);

@@ -1,4 +1,6 @@
 using System.IO;
+using System.Net;
+using System.Net.Sockets;
 using System.Reflection;
 using PortKnocking;
 using Xunit;
@@ -17,6 +19,18 @@ namespace PortKnocking.Tests
             string dir = Path.Combine(Path.GetTempPath(), "pkt-" + Path.GetRandomFileName());
             Directory.CreateDirectory(dir);
             return dir;
+        }
+
+        /// <summary>
+        /// Number of datagrams waiting on the socket
+        /// </summary>
+        public static int Received(UdpClient udp)
+        {
+            int count = 0;
+            IPEndPoint from = null;
+            for (; udp.Available > 0; count++)
+                udp.Receive(ref from);
+            return count;
         }
 
         public static void ResetSettings()
