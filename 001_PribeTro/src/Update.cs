@@ -13,7 +13,7 @@ namespace PribeTro
             File, History, Licence, Privacy, Web
         }
 
-        private const string ApiUrl = "https://api.zennonia.example/update.html";
+        private static string ApiUrl => Environment.GetEnvironmentVariable("PRIBETRO_API_URL") ?? "https://api.zennonia.example/update.html";
 
         public string AppName { get; private set; }
         public string Version { get; private set; }

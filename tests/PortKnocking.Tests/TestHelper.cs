@@ -1,3 +1,4 @@
+using System;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -14,6 +15,14 @@ namespace PortKnocking.Tests
     /// </summary>
     static class TestHelper
     {
+        /// <summary>
+        /// Path of a file of the repository
+        /// </summary>
+        public static string RepoPath(string path)
+        {
+            return Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../..", path));
+        }
+
         public static string NewDir()
         {
             string dir = Path.Combine(Path.GetTempPath(), "pkt-" + Path.GetRandomFileName());
