@@ -92,7 +92,7 @@ namespace PortKnockingTool
             // This stops the idle manager so IdleTimeout cannot fire after the form has closed.
             idleManager.Stop();
 
-            Logger.Level = LoggerLevel.None;
+            Logger.Level = LoggerLevel.Off;
         }
 
         private void lnkLblZennoniaUrl_LinkClicked(object sender, LinkLabelLinkClickedEventArgs e)
@@ -490,7 +490,7 @@ namespace PortKnockingTool
                 Logger.Info("Update check completed successfully");
 
                 lnkLblUpdate.Visible = up.UpdateAvailable;
-                lnkUpdateUrl = up.GetUrl(UrlType.direct);
+                lnkUpdateUrl = up.GetUrl(UrlType.File);
 
                 if (up.UpdateAvailable)
                 {
