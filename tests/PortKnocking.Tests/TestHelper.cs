@@ -1,4 +1,5 @@
 using System;
+using System.Diagnostics;
 using System.IO;
 using System.Net;
 using System.Net.Sockets;
@@ -21,6 +22,22 @@ namespace PortKnocking.Tests
         public static string RepoPath(string path)
         {
             return Path.GetFullPath(Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "../../../../..", path));
+        }
+
+        /// <summary>
+        /// Start stubs/update_server.py with a release of PortKnockingCmd.exe and point PRIBETRO_API_URL at it
+        /// </summary>
+        public static Process StartUpdateServer(string version)
+        {
+            Process server = Process.Start(new ProcessStartInfo("python3", "\"" + RepoPath("stubs/update_server.py") + "\" --version " +
+                version + " --arg=-version --port 0 --file \"" + typeof(PortKnockingCmd.PortKnocker).Assembly.Location + "\"")
+            {
+                UseShellExecute = false,
+                RedirectStandardOutput = true
+            });
+            string[] words = server.StandardOutput.ReadLine().Split(' ');
+            Environment.SetEnvironmentVariable("PRIBETRO_API_URL", words[words.Length - 1]);
+            return server;
         }
 
         public static string NewDir()

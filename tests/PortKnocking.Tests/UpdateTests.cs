@@ -15,14 +15,7 @@ namespace PortKnocking.Tests
 
         public UpdateTests()
         {
-            server = Process.Start(new ProcessStartInfo("python3", "\"" + TestHelper.RepoPath("stubs/update_server.py") +
-                "\" --version 1.2.0 --arg=-version --port 0 --file \"" + typeof(PortKnockingCmd.PortKnocker).Assembly.Location + "\"")
-            {
-                UseShellExecute = false,
-                RedirectStandardOutput = true
-            });
-            string[] words = server.StandardOutput.ReadLine().Split(' ');
-            Environment.SetEnvironmentVariable("PRIBETRO_API_URL", words[words.Length - 1]);
+            server = TestHelper.StartUpdateServer("1.2.0");
         }
 
         public void Dispose()
