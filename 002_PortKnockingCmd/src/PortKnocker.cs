@@ -224,7 +224,7 @@ namespace PortKnockingCmd
         private void UpdateConsoleText(String Text, int Code = 0)
         {
             if (InfoOutput)
-                Console.Out.WriteLine(String.Format("[{0}] {1}", DateTime.Now.ToString("yyyy-MM-dd hh:mm:ss"), Text));
+                Console.Out.WriteLine(String.Format("[{0}] {1}", DateTime.Now.ToString("yyyy-MM-dd HH:mm:ss"), Text));
             Logger.Info(Text);
         }
     }
