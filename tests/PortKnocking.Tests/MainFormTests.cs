@@ -140,8 +140,7 @@ namespace PortKnocking.Tests
         [Fact]
         public void SendLocksTheButtonsAndRefusesClosingUntilCompleted()
         {
-            var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-            int port = ((IPEndPoint)udp.Client.LocalEndPoint).Port;
+            var udp = TestHelper.UdpListener(out int port);
             SaveSequence("Home", port + ":udp " + port + ":udp", 1000);
             Start(xml);
             Get<ListBox>("lbSequence").SelectedIndex = 0;

@@ -51,10 +51,9 @@ namespace PortKnocking.Tests
         [Fact]
         public void KnockFromCommandLineWithCheckAndProgram()
         {
-            var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-            int port = ((IPEndPoint)udp.Client.LocalEndPoint).Port;
+            var udp = TestHelper.UdpListener(out int port);
             Assert.Equal(0, Run("", "127.0.0.1", port + ":udp " + port + ":udp", "-noxmlfile", "-delay=50", "-hostaf=ipv4",
-                "-checkport=" + SequenceProcessingTests.FreePort(), "-checkdelay=200", "-prgpath=no-such-program-here"));
+                "-checkport=" + TestHelper.FreePort(), "-checkdelay=200", "-prgpath=no-such-program-here"));
             Assert.Equal(2, TestHelper.Received(udp));
             Assert.Matches(@"^\[\d{4}-\d\d-\d\d \d\d:\d\d:\d\d\] Send sequence to host 127.0.0.1\r?\n.*Connection failed\r?\n.*Program not found\r?\n.*Process completed", output);
 
@@ -65,8 +64,7 @@ namespace PortKnocking.Tests
         [Fact]
         public void KnockSavedProfilePlainAndEncrypted()
         {
-            var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-            int port = ((IPEndPoint)udp.Client.LocalEndPoint).Port;
+            var udp = TestHelper.UdpListener(out int port);
             string xml = Path.Combine(TestHelper.NewDir(), "PortKnockingTool.xml");
             TestHelper.StartSettings("-configfile=" + xml);
             Settings.Instance.Load();
@@ -74,7 +72,7 @@ namespace PortKnocking.Tests
                 AddressFamily.InterNetwork, AddressFamily.InterNetwork);
             Settings.Instance.Save(true);
 
-            Assert.Equal(0, Run("", "-configfile=" + xml, "-profile=HOME", "-checkport=" + SequenceProcessingTests.FreePort()));
+            Assert.Equal(0, Run("", "-configfile=" + xml, "-profile=HOME", "-checkport=" + TestHelper.FreePort()));
             Assert.Contains("Connection failed", output);
             Assert.Equal(1639, Run("", "-configfile=" + xml, "-profile=Work"));
             Assert.Equal("Profile not found.", error.Trim());

@@ -26,25 +26,15 @@ namespace PortKnocking.Tests
             new SequenceProcessing(item, (text, code) => { messages.Add(text); codes.Add(code); }).ExecuteSequenceItem(false);
         }
 
-        public static int FreePort()
-        {
-            var listener = new TcpListener(IPAddress.Loopback, 0);
-            listener.Start();
-            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
-            listener.Stop();
-            return port;
-        }
-
         [Fact]
         public void KnocksArriveInOrderThenCheckAndProgram()
         {
             var arrived = new List<string>();
-            var udp1 = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-            var udp2 = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            var udp1 = TestHelper.UdpListener(out int p1);
+            var udp2 = TestHelper.UdpListener(out int p3);
             var tcp = new TcpListener(IPAddress.Loopback, 0);
             tcp.Start();
-            int p1 = ((IPEndPoint)udp1.Client.LocalEndPoint).Port, p2 = ((IPEndPoint)tcp.LocalEndpoint).Port;
-            int p3 = ((IPEndPoint)udp2.Client.LocalEndPoint).Port;
+            int p2 = ((IPEndPoint)tcp.LocalEndpoint).Port;
             udp1.ReceiveAsync().ContinueWith(t => { lock (arrived) arrived.Add("udp " + p1); });
             tcp.AcceptSocketAsync().ContinueWith(t => { lock (arrived) arrived.Add("tcp " + p2); });
             udp2.ReceiveAsync().ContinueWith(t => { lock (arrived) arrived.Add("udp " + p3); });
@@ -62,8 +52,7 @@ namespace PortKnocking.Tests
         [Fact]
         public void BadSequenceOrHostCancelsAndTheCheckGatesTheProgram()
         {
-            var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
-            int port = ((IPEndPoint)udp.Client.LocalEndPoint).Port;
+            var udp = TestHelper.UdpListener(out int port);
             foreach (string bad in new[] { port + ":udp 70000", port + ":udp abc", port + ":udp 7000:icmp" })
             {
                 messages.Clear();
@@ -77,7 +66,7 @@ namespace PortKnocking.Tests
             Assert.Equal(new[] { "Send sequence to host no-such-host.invalid", "IP address not resolved", "Process completed" }, messages);
 
             messages.Clear();
-            Run("127.0.0.1", port + ":udp", "no-such-program-here", FreePort(), true);
+            Run("127.0.0.1", port + ":udp", "no-such-program-here", TestHelper.FreePort(), true);
             Assert.Equal(new[] { "Connection failed", "Process completed" }, messages.Skip(1));
             messages.Clear();
             Run("127.0.0.1", port + ":udp", "no-such-program-here", 0, false);

@@ -48,6 +48,25 @@ namespace PortKnocking.Tests
         }
 
         /// <summary>
+        /// A UDP socket on 127.0.0.1 to receive knocks
+        /// </summary>
+        public static UdpClient UdpListener(out int port)
+        {
+            var udp = new UdpClient(new IPEndPoint(IPAddress.Loopback, 0));
+            port = ((IPEndPoint)udp.Client.LocalEndPoint).Port;
+            return udp;
+        }
+
+        public static int FreePort()
+        {
+            var listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        /// <summary>
         /// Number of datagrams waiting on the socket
         /// </summary>
         public static int Received(UdpClient udp)

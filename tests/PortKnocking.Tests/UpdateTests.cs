@@ -41,7 +41,7 @@ namespace PortKnocking.Tests
 
             Assert.True(update.CheckUpdate("1.2.0"));
             Assert.False(update.UpdateAvailable);
-            Environment.SetEnvironmentVariable("PRIBETRO_API_URL", "http://127.0.0.1:" + SequenceProcessingTests.FreePort() + "/update.html");
+            Environment.SetEnvironmentVariable("PRIBETRO_API_URL", "http://127.0.0.1:" + TestHelper.FreePort() + "/update.html");
             Assert.False(update.CheckUpdate("1.0.0"));
         }
 
