@@ -95,7 +95,7 @@ namespace PribeTro
         public bool DownloadAndInstall()
         {
             string[] validExtensions = { ".exe", ".msi" };
-            if(string.IsNullOrEmpty(FileName) || Array.IndexOf(validExtensions, Path.GetExtension(FileName).ToLower()) < 0)
+            if(string.IsNullOrEmpty(FileName) || Array.IndexOf(validExtensions, Path.GetExtension(FileName).ToLowerInvariant()) < 0)
             {
                 return false;
             }

@@ -239,9 +239,9 @@ namespace PortKnocking
 
         public static AddressFamily AddressFamilyFromStr(string s)
         {
-            if (s.ToLower().Equals("ipv4"))
+            if (s.ToLowerInvariant().Equals("ipv4"))
                 return AddressFamily.InterNetwork;
-            if (s.ToLower().Equals("ipv6"))
+            if (s.ToLowerInvariant().Equals("ipv6"))
                 return AddressFamily.InterNetworkV6;
             return AddressFamily.Unspecified;
         }
