@@ -271,7 +271,8 @@ namespace PortKnocking
 
         public bool Load()
         {
-            Unload();
+            if (!Unload())
+                return false;
 
             bool ok = true;
             decrpytValid = null;
@@ -307,13 +308,18 @@ namespace PortKnocking
             return ok;
         }
 
-        public void Unload()
+        /// <summary>
+        /// Save and clear the settings; false, with the settings kept, if they can't be saved
+        /// </summary>
+        public bool Unload()
         {
             Logger.Info("Settings are unloaded.");
-            Save();
+            if (!Save())
+                return false;
             mainDataSet.Clear();
             loadedFilePath = "";
             IsModified = false;
+            return true;
         }
 
         /// <summary>
