@@ -73,6 +73,7 @@ namespace PortKnockingTool
             {
                 MessageBox.Show(Resources.Strings.CantCloseAppDuringTransmission, Resources.Strings.Information, MessageBoxButtons.OK, MessageBoxIcon.Information);
                 e.Cancel = true;
+                return;
             }
 
             CheckFormPosAndSize();
