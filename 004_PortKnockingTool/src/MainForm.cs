@@ -246,8 +246,8 @@ namespace PortKnockingTool
                 {
                     // The next check is due in Unix seconds, now plus UpdateDays * 86400. For
                     // example, 7 days adds 604800. A value of 0 disables periodic checks.
-                    int dtI = Convert.ToInt32(DateTimeOffset.UtcNow.ToUnixTimeSeconds());
-                    Settings.Instance.UpdateNext = dtI + (Settings.Instance.UpdateDays * 86400);
+                    int now = Convert.ToInt32(DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+                    Settings.Instance.UpdateNext = now + (Settings.Instance.UpdateDays * 86400);
                 }
             }
         }
@@ -284,12 +284,12 @@ namespace PortKnockingTool
             tbInfo.Text = string.Format(Resources.Strings.InfoText + Environment.NewLine + Environment.NewLine, AppInfo.Name, AppInfo.Version);
             Logger.Info("\n" + Resources.Strings.InfoText, AppInfo.Name, AppInfo.Version);
 
-            bool isRetry, decryptValid, cancelled;
+            bool loaded, wrongPassword, cancelled;
 
             int i = 0;
             // This allows up to three password attempts. The loop repeats only while the file is
             // encrypted, Load failed and IsDecryptValid is false. An empty password counts as
-            // cancel and skips Load, so isRetry stays false.
+            // cancel and skips Load, so loaded stays false.
             do
             {
                 ++i;
@@ -303,12 +303,12 @@ namespace PortKnockingTool
                         Settings.Instance.SetEncryptPassword(pw);
                     }
                 }
-                isRetry = !cancelled && Settings.Instance.Load();
-                decryptValid = (Settings.Instance.IsEncrypted && !isRetry && Settings.Instance.IsDecryptValid == false);
-            } while (!cancelled && decryptValid && i < 3);
+                loaded = !cancelled && Settings.Instance.Load();
+                wrongPassword = (Settings.Instance.IsEncrypted && !loaded && Settings.Instance.IsDecryptValid == false);
+            } while (!cancelled && wrongPassword && i < 3);
             // tabControl1 is enabled only past this point, so a failed or cancelled load leaves
             // the UI locked.
-            if (!isRetry)
+            if (!loaded)
             {
                 Logger.Info("The UI controls were locked due to a problem loading xml file: " + Settings.Instance.XmlFilePath);
 
@@ -407,15 +407,15 @@ namespace PortKnockingTool
         /// The idle timer is paused while sending, so an idle lock cannot unload the settings
         /// mid-transmission.
         /// </summary>
-        private void LockSendButton(bool Sperren)
+        private void LockSendButton(bool locked)
         {
-            btnSend.Enabled = !Sperren;
-            btnAdd.Enabled = !Sperren;
-            btnModify.Enabled = !Sperren;
-            btnCopy.Enabled = !Sperren;
-            btnRemove.Enabled = !Sperren;
+            btnSend.Enabled = !locked;
+            btnAdd.Enabled = !locked;
+            btnModify.Enabled = !locked;
+            btnCopy.Enabled = !locked;
+            btnRemove.Enabled = !locked;
 
-            if (Sperren)
+            if (locked)
             {
                 idleManager.Stop();
             }
@@ -479,8 +479,8 @@ namespace PortKnockingTool
         /// </summary>
         private bool CheckForUpdate(bool force = false)
         {
-            int dtI = Convert.ToInt32(DateTimeOffset.UtcNow.ToUnixTimeSeconds());
-            if (force || (Settings.Instance.UpdateDays > 0 && (Settings.Instance.UpdateNext <= dtI)))
+            int now = Convert.ToInt32(DateTimeOffset.UtcNow.ToUnixTimeSeconds());
+            if (force || (Settings.Instance.UpdateDays > 0 && (Settings.Instance.UpdateNext <= now)))
             {
                 var up = new PribeTro.Update("portknockingtool");
                 if (!up.CheckUpdate(AppInfo.Version, "", AppInfo.Type, AppInfo.Language))
@@ -500,7 +500,7 @@ namespace PortKnockingTool
 
                 if (Settings.Instance.UpdateDays > 0)
                 {
-                    Settings.Instance.UpdateNext = dtI + (Settings.Instance.UpdateDays * 86400);
+                    Settings.Instance.UpdateNext = now + (Settings.Instance.UpdateDays * 86400);
                 }
 
                 return up.UpdateAvailable;
