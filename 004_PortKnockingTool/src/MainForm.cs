@@ -51,7 +51,7 @@ namespace PortKnockingTool
             Logger.Info("Forms are closed due to exceeding the idle time.");
             foreach (Form frm in Application.OpenForms)
             {
-                if (frm is Form && frm != this)
+                if (frm != this)
                 {
                     frm.Close();
                 }
@@ -378,7 +378,7 @@ namespace PortKnockingTool
                 return;
             }
 
-            SequenceProcessing p = new SequenceProcessing(item, (Control)this, new SequenceProcessing.UpdateInfoBoxCallback(UpdateInfoBox));
+            SequenceProcessing p = new SequenceProcessing(item, this, new SequenceProcessing.UpdateInfoBoxCallback(UpdateInfoBox));
             p.ExecuteSequenceItem(true);
         }
 

@@ -14,8 +14,7 @@ namespace PortKnockingTool
             // Visual styles and text rendering must be set before the first form is created.
             Application.EnableVisualStyles();
             Application.SetCompatibleTextRenderingDefault(false);
-            var mainForm = new MainForm();
-            Application.Run(mainForm);
+            Application.Run(new MainForm());
         }
     }
 }
