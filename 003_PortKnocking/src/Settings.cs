@@ -203,13 +203,13 @@ namespace PortKnocking
             get { return !useXml; }
         }
 
-        private bool? decrpytValid;
+        private bool? decryptValid;
         /// <summary>
-        /// Return true if encrpytion password was correct after the configuration was loaded (null if not encrypted)
+        /// Return true if encryption password was correct after the configuration was loaded (null if not encrypted)
         /// </summary>
         public bool? IsDecryptValid
         {
-            get { return decrpytValid; }
+            get { return decryptValid; }
         }
 
         public DataTable SequencesTable
@@ -239,12 +239,12 @@ namespace PortKnocking
             if (string.IsNullOrEmpty(xmlFilePath))
             {
                 xmlFilePath = IsPortable ? Path.Combine(pkLibDir, xmlFileName) : Path.Combine(defaultDir, xmlFileName);
-                string encrpyt = Path.ChangeExtension(xmlFilePath, encryptExt);
-                useXml = !File.Exists(encrpyt);
+                string encryptFilePath = Path.ChangeExtension(xmlFilePath, encryptExt);
+                useXml = !File.Exists(encryptFilePath);
                 if (!useXml)
                 {
-                    xmlFilePath = encrpyt;
-                    return; // prepared-encrpyted
+                    xmlFilePath = encryptFilePath;
+                    return; // prepared-encrypted
                 }
             }
             else
@@ -275,7 +275,7 @@ namespace PortKnocking
                 return false;
 
             bool ok = true;
-            decrpytValid = null;
+            decryptValid = null;
             Logger.Info("Settings file \"" + xmlFilePath + "\" is loaded.");
             if (File.Exists(xmlFilePath))
             {
@@ -291,7 +291,7 @@ namespace PortKnocking
                 catch (Exception e)
                 {
                     ok = false;
-                    if (decrpytValid == false)
+                    if (decryptValid == false)
                         Logger.Info("Decryption password is incorrect.");
                     else
                         Logger.Warn(e.ToString());
@@ -346,8 +346,8 @@ namespace PortKnocking
                     using (CryptoStream decryptedStream = new CryptoStream(fileStream, inboundTransform, CryptoStreamMode.Read))
                     {
                         // first 16 bytes are integrity check first (decrypt first block)
-                        decrpytValid = decryptedStream.Read(buffer16, 0, 16) == 16 && CompareBytes(buffer16, encryptIntegrity);
-                        if (decrpytValid == true)
+                        decryptValid = decryptedStream.Read(buffer16, 0, 16) == 16 && CompareBytes(buffer16, encryptIntegrity);
+                        if (decryptValid == true)
                             mainDataSet.ReadXml(decryptedStream);
                         else
                             throw new PortKnockingException("Decryption password is incorrect.");
@@ -392,7 +392,7 @@ namespace PortKnocking
                     mainDataSet.WriteXml(saveFilePath);
                 }
                 else
-                    SaveEnrypt(saveFilePath);
+                    SaveEncrypt(saveFilePath);
 
                 // delete orginal and rename to prevent damage in case of fail during save
                 File.Delete(xmlFilePath);
@@ -416,7 +416,7 @@ namespace PortKnocking
             return ok;
         }
 
-        private void SaveEnrypt(string filePath)
+        private void SaveEncrypt(string filePath)
         {
             if (encryptKey == null || encryptIV == null)
                 throw new PortKnockingException("Encrpytion key or vector is not available.");
@@ -453,7 +453,7 @@ namespace PortKnocking
         /// <summary>
         /// Encrypt XML file with AES-256, use empty or null password to decrypt and save with XML file extension
         /// </summary>
-        /// <param name="password">Password for encrpytion</param>
+        /// <param name="password">Password for encryption</param>
         public void EnableEncryptXml(string password)
         {
             useXml = !SetEncryptPassword(password);
