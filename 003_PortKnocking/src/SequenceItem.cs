@@ -26,7 +26,7 @@ namespace PortKnocking
 
         /// <summary>
         /// Create a new sequence item for PortKnocking. Notice that the parameters will be verified, when
-        /// <seealso cref="PortKnocker.Start"/> is called. They will not be validated here.
+        /// <seealso cref="SequenceProcessing.ExecuteSequenceItem"/> is called. They will not be validated here.
         /// </summary>
         /// <param name="name">A user friendly name</param>
         /// <param name="host">A host that will be contacted</param>
