@@ -72,7 +72,7 @@ namespace PortKnockingCmd
                 .Add("checkport",v => { CheckPort =                StrToIntAndVerifyRange(v, 0, 65535, "CheckPort"); }, 0)
                 .Add("checkdelay",v => { CheckDelay=               StrToIntAndVerifyRange(v, 0, 10000, "CheckDelay", Resources.Strings.Milliseconds); }, 0)
                 .Add("prgacheck",v => { ProgramAfterCheck = true;                                 }, 0)
-                // внешние флаги - не для профиля
+                // external flags, not applied to a profile
                 .Add("noinfo",   v => { InfoOutput = false;                                     }, 0)
                 .Add("version",  v => { VersionOutput = true;                                   }, 0)
                 .Add("hostaf",   v => { HostAddrFamily = PortKnocking.SequenceItem.AddressFamilyFromStr(v);                                    }, 0)
